@@ -1,0 +1,9 @@
+/// <summary>
+/// Connectivity state including an in-progress check.
+/// </summary>
+public enum InternetState
+{
+    Checking,
+    Available,
+    NotAvailable
+}
