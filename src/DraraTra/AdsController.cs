@@ -59,7 +59,7 @@ namespace DraraTra{
 		protected void AdsInit(){
 			// The internet event added below is not raised at registration, so the current state
 			// is checked here first; otherwise ads would wait for the next connectivity change.
-			if(IZSingleton<RRInternetManager>.Instance.InternetState == RRInternetManager.InternetState.Available){
+			if(IZSingleton<RRInternetManager>.Instance.InternetState == RRInternetState.Available){
 				//=== check on first init - callback will be added after the check
 				CanInitAds();
 			}

@@ -28,7 +28,8 @@ namespace DraraTra
         audio_Seven,
         audio_Eight,
         audio_Nine,
-        audio_Ten
+        audio_Ten,
+        None
     }
 
     /// <summary>

@@ -49,7 +49,6 @@ namespace DraraTra
     public delegate void GameSocialStatus(SocialStatus socialStatus);
     public delegate void GameNotification();
     public delegate void AnalyticsScreen(string screenHit);
-    public delegate void AnalyticsEventHit(string category, string action, string eventHit, int value);
     /// <summary>
     /// Reports achievement progress as a float percentage for the given id.
     /// </summary>
