@@ -1,4 +1,8 @@
+using System.IO;
+using DraraTraExample;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // The stand-in engine is one static world, so the tests run one at a time.
@@ -8,6 +12,26 @@ using Xunit;
 public abstract class EngineTest {
     protected EngineTest() {
         EngineLoop.Reset();
+    }
+
+    /// <summary>The example game started as its program starts it, with this save file content.</summary>
+    protected static string StartExample(string saved = null) {
+        string saveFile = Path.GetTempFileName();
+        File.WriteAllText(saveFile, saved ?? "");
+        ExampleScenes.saveFile = saveFile;
+        ExampleScenes.Register();
+        SceneManager.LoadScene("Splash");
+        return saveFile;
+    }
+
+    /// <summary>The text of the active Text of that name.</summary>
+    protected static string Shown(string name) {
+        foreach (Text text in Object.FindObjectsOfType<Text>()) {
+            if (text.gameObject.name == name) {
+                return text.text;
+            }
+        }
+        return null;
     }
 
     protected static ClipAudio Clip(string name, float seconds) {

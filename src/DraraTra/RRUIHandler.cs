@@ -207,6 +207,7 @@ namespace DraraTra
 		}
 
 		public void OnButtonDeletePurchase() {
+			IZSingleton<InAppPurchaseController>.Instance.OnDeleteEveryPurchase();
 		}
 	}
 }

@@ -245,7 +245,7 @@ namespace DraraTra
 					// Only alpha changes: 1 for usable, 0.5 for dimmed, keeping the tint's RGB.
 					el.color = new Color(el.color.r,el.color.g,el.color.b,1f);
 
-					Button theButton = el.gameObject.GetComponentInChildren<Button>();
+					Button theButton = el.gameObject.GetComponentInChildren<Button>(true);
 					if(theButton!=null) {
 						theButton.interactable = true;
 					} else {
@@ -256,7 +256,7 @@ namespace DraraTra
 
 					el.color = new Color(el.color.r,el.color.g,el.color.b,0.5f);
 
-					Button theButton = el.gameObject.GetComponentInChildren<Button>();
+					Button theButton = el.gameObject.GetComponentInChildren<Button>(true);
 					if(theButton!=null) {
 						theButton.interactable = false;
 					} else {

@@ -24,6 +24,7 @@ namespace DraraTra
 			// Creation must come before loading so the handler has data to load into; loaded turns
 			// true only after both.
 			gameState = GameState.Splashscreen;
+			CheckRRSaveHandler();
 			CreateSaveData();
 			LoadData();
 			loaded = true;

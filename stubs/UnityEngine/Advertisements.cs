@@ -11,7 +11,7 @@ namespace UnityEngine.Advertisements {
     }
 
     public static class Advertisement {
-        public static string gameId { get; set; }
+        public static string gameId { get; set; } = "0";
         /// <summary>Settable so that a test can make the service not ready.</summary>
         public static bool isInitialized { get; set; }
         /// <summary>The result that the next Show reports.</summary>

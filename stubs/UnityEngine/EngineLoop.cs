@@ -23,10 +23,6 @@ namespace UnityEngine {
         private static bool buildingPrefab;
         private static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        static EngineLoop() {
-            Reset();
-        }
-
         /// <summary>Runs one frame.</summary>
         public static void Frame() {
             Time.Advance(frameStep);

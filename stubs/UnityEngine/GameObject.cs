@@ -93,8 +93,8 @@ namespace UnityEngine {
             }
             return found.ToArray();
         }
-        public T GetComponentInChildren<T>() {
-            T[] found = GetComponentsInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive = false) {
+            T[] found = GetComponentsInChildren<T>(includeInactive);
             return found.Length > 0 ? found[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
@@ -160,7 +160,7 @@ namespace UnityEngine {
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }

@@ -9,7 +9,7 @@ namespace UnityEngine {
     public static class Time {
         private static double clock;
         private static double realClock;
-        public static float timeScale { get; set; }
+        public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)clock; } }
@@ -36,11 +36,11 @@ namespace UnityEngine {
 
     public static class Application {
         /// <summary>True while the loop runs: the host part is Unity's player.</summary>
-        public static bool isPlaying { get; set; }
+        public static bool isPlaying { get; set; } = true;
         public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get; set; }
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         /// <summary>The device's network, set by the host part.</summary>
-        public static NetworkReachability internetReachability { get; set; }
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void OpenURL(string url) {
             Console.WriteLine("OpenURL: " + url);

@@ -12,8 +12,8 @@ namespace UnityEngine.SceneManagement {
 
     public static class SceneManager {
         private static Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        private static List<Scene> loaded = new List<Scene>();
-        private static Scene active;
+        private static Scene active = new Scene("Untitled");
+        private static List<Scene> loaded = new List<Scene> { active };
         private static List<KeyValuePair<string, AsyncOperation>> pending = new List<KeyValuePair<string, AsyncOperation>>();
 
         /// <summary>Host part: the builder makes the scene's objects and sets their fields.</summary>
