@@ -624,9 +624,10 @@ public class AudioLogic : IZSingleton<AudioLogic> {
             used = new List<AudioObj>(maxAudioSources);
         }
 
-        // Pre-creates the objects so that early plays do not have to build GameObjects.
+        // Pre-creates the objects so that early plays do not have to build GameObjects; each one
+        // joins the free list from its own OnEnable.
         for (int i = 0; i < maxAudioSources; i++) {
-            free.Add(this.CreateAudioObj());
+            this.CreateAudioObj();
         }
     }
 
@@ -637,14 +638,14 @@ public class AudioLogic : IZSingleton<AudioLogic> {
 
     /// <summary>
     /// Only objects that are in neither list get added. The list an object goes into depends on its
-    /// state: any state other than stop counts as in use.
+    /// state: a playing or paused object is in use, an idle one (none or stop) is free.
     /// </summary>
     public void AddObjectToPool(AudioObj audioObj) {
         if (!free.Exists(a => a.Equals(audioObj)) && !used.Exists(a => a.Equals(audioObj))) {
             // Subscribing here lets the end of a play return the object to the free list through
             // ReleaseObject.
             audioObj.onPlayEnd += ReleaseObject;
-            if (audioObj.State != AudioState.stop) {
+            if (audioObj.State == AudioState.playing || audioObj.State == AudioState.pause) {
                 used.Add(audioObj);
             }
 
@@ -658,16 +659,12 @@ public class AudioLogic : IZSingleton<AudioLogic> {
     }
 
     /// <summary>
-    /// The state chooses which list the object is removed from, which mirrors the rule in
-    /// AddObjectToPool.
+    /// The object is taken out of whichever list holds it; OnDisable has already stopped it, so its
+    /// state no longer tells which one that is.
     /// </summary>
     public void RemoveObjectFromPool(AudioObj audioObj) {
-        if (audioObj.State != AudioState.stop) {
-            used.Remove(audioObj);
-        }
-        else {
-            free.Remove(audioObj);
-        }
+        used.Remove(audioObj);
+        free.Remove(audioObj);
 
         audioObj.onPlayEnd -= ReleaseObject;
 
