@@ -157,6 +157,7 @@ namespace DraraTraExample
 			Label("Offer", checkpoint, "Watch a video to continue?");
 			CheckpointButton(checkpoint, "Continue", handler, true);
 			CheckpointButton(checkpoint, "NoThanks", handler, false);
+			Button(checkpoint, "Menu", handler.OnButtonMainMenu);
 
 			GameObject countdown = Ui("ContinueCountdownUI", root.transform);
 			countdown.SetActive(false);

@@ -1,4 +1,5 @@
 using System.IO;
+using DraraTra;
 using DraraTraExample;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,6 +23,43 @@ public abstract class EngineTest {
         ExampleScenes.Register();
         SceneManager.LoadScene("Splash");
         return saveFile;
+    }
+
+    protected const string User = "userId\tlocal-player\n";
+
+    /// <summary>The example started and run until its menu shows.</summary>
+    protected static string StartToMenu(string saved = User) {
+        string saveFile = StartExample(saved);
+        EngineLoop.Run(5f);
+        return saveFile;
+    }
+
+    protected static UIController UI { get { return Object.FindObjectOfType<UIController>(); } }
+    protected static OnlineServicesStandIn Services { get { return Object.FindObjectOfType<OnlineServicesStandIn>(); } }
+    protected static RRData Data { get { return Object.FindObjectOfType<SaveController>().rrSaveHandler.rrData; } }
+
+    /// <summary>The active GameObject of that name.</summary>
+    protected static GameObject Live(string name) {
+        foreach (Transform t in Object.FindObjectsOfType<Transform>()) {
+            if (t.gameObject.name == name) {
+                return t.gameObject;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>What the action prints.</summary>
+    protected static string Output(System.Action action) {
+        TextWriter console = System.Console.Out;
+        StringWriter writer = new StringWriter();
+        System.Console.SetOut(writer);
+        try {
+            action();
+        }
+        finally {
+            System.Console.SetOut(console);
+        }
+        return writer.ToString();
     }
 
     /// <summary>The text of the active Text of that name.</summary>
