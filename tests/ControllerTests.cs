@@ -7,11 +7,6 @@ using Xunit;
 
 /// <summary>The rules of the controllers that the game flows rest on, through the services stand-in.</summary>
 public class ControllerTests : EngineTest {
-    private static void Play(float seconds) {
-        Program.Click("Play");
-        EngineLoop.Run(seconds);
-    }
-
     private static void Reconnect() {
         Application.internetReachability = NetworkReachability.NotReachable;
         EngineLoop.Frame();

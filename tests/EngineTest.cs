@@ -34,6 +34,12 @@ public abstract class EngineTest {
         return saveFile;
     }
 
+    /// <summary>Presses Play and lets the game run.</summary>
+    protected static void Play(float seconds) {
+        Program.Click("Play");
+        EngineLoop.Run(seconds);
+    }
+
     protected static UIController UI { get { return Object.FindObjectOfType<UIController>(); } }
     protected static OnlineServicesStandIn Services { get { return Object.FindObjectOfType<OnlineServicesStandIn>(); } }
     protected static RRData Data { get { return Object.FindObjectOfType<SaveController>().rrSaveHandler.rrData; } }

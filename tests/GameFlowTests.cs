@@ -8,11 +8,6 @@ using Xunit;
 
 /// <summary>The game-flow jobs, through the example's scenes as its program runs them.</summary>
 public class GameFlowTests : EngineTest {
-    private static void Play(float seconds) {
-        Program.Click("Play");
-        EngineLoop.Run(seconds);
-    }
-
     private static int Score() {
         return Data.GetValue<int>(RRDataKeys.NAME_ACTUAL_SCORE);
     }
