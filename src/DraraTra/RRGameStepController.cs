@@ -195,6 +195,7 @@ namespace DraraTra
 
 		private void SetMusic(bool enable)
 		{
+			if (printLog) Debug.Log("RRGameStepController - music " + (enable ? "on" : "off"));
 			rrData.SetValue(RRDataKeys.NAME_MUSIC_ENABLED, enable);
 			IZSingleton<AudioLogic>.Instance.MusicVolume = enable ? 1f : 0f;
 			if (enable)
@@ -205,6 +206,7 @@ namespace DraraTra
 
 		private void SetSound(bool enable)
 		{
+			if (printLog) Debug.Log("RRGameStepController - sound " + (enable ? "on" : "off"));
 			rrData.SetValue(RRDataKeys.NAME_SOUND_ENABLED, enable);
 			IZSingleton<AudioLogic>.Instance.SoundVolume = enable ? 1f : 0f;
 			if (enable)
