@@ -6,7 +6,6 @@ namespace UnityEngine {
 
     public sealed class AudioClip : Object {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
@@ -14,7 +13,6 @@ namespace UnityEngine {
             AudioClip clip = new AudioClip();
             clip.name = name;
             clip.samples = lengthSamples;
-            clip.channels = channels;
             clip.frequency = frequency;
             return clip;
         }

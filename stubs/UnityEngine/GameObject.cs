@@ -116,8 +116,6 @@ namespace UnityEngine {
             }
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public static GameObject FindGameObjectWithTag(string tag) {
             foreach (GameObject go in EngineLoop.LiveObjects()) {
                 if (go.tag == tag) {
@@ -183,7 +181,6 @@ namespace UnityEngine {
                 }
             }
         }
-        public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour {
