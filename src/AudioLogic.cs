@@ -905,7 +905,7 @@ public class AudioLogic : IZSingleton<AudioLogic> {
             // and applies to any later play of it.
             playlist.fadeTime = fadeInTime;
             // The object gets the id before it is known whether the playlist can play. On failure,
-            // 0 is returned and the id is not added to the dictionary.
+            // 0 is returned, the id is not added to the dictionary and the object is free again.
             bool play = audioObj.PlayPlaylist(playSecID, playlist, audioSetOverride);
             if (play) {
                 if (audioLogicDebug) {
@@ -919,10 +919,14 @@ public class AudioLogic : IZSingleton<AudioLogic> {
                 if (t != null) {
                     audioObj.PlayAfter(t.Value);
                 }
+                if (pausedChannels[(int)audioObj.channel]) {
+                    audioObj.Pause();
+                }
                 return playSecID;
             }
             else {
-                ReleaseObject(playSecID, playlist.playlistName);
+                used.Remove(audioObj);
+                free.Add(audioObj);
                 return 0;
             }
         }
@@ -951,10 +955,14 @@ public class AudioLogic : IZSingleton<AudioLogic> {
                 if (t != null) {
                     audioObj.PlayAfter(t.Value);
                 }
+                if (pausedChannels[(int)audioObj.channel]) {
+                    audioObj.Pause();
+                }
                 return playSecID;
             }
             else {
-                ReleaseObject(playSecID, playlist.playlistName);
+                used.Remove(audioObj);
+                free.Add(audioObj);
                 return 0;
             }
         }
@@ -1394,10 +1402,10 @@ public class AudioLogic : IZSingleton<AudioLogic> {
                     Rect r = GUILayoutUtility.GetLastRect();
                     float h = 0;
 
-                    // Both times are divided by pitch, so the bar fraction f does not depend on
-                    // pitch. For example, 3 s played of a 6 s clip gives f = 0.5, a bar half the
-                    // width.
-                    float t1 = used[i].PlayingTime / used[i].GetComponent<AudioSource>().pitch;
+                    // PlayingTime already counts game seconds; the clip's length is divided by
+                    // pitch. For example, 3 s played of a 6 s clip at pitch 1 gives f = 0.5, a bar
+                    // half the width; at pitch 2 the clip lasts 3 s and f = 1.
+                    float t1 = used[i].PlayingTime;
                     float t2 = used[i].clip.audioClip.length / used[i].GetComponent<AudioSource>().pitch;
                     float f = t1 / t2;
 

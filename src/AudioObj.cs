@@ -112,6 +112,7 @@ public class AudioObj : MonoBehaviour {
 				//fina to say that we don't need them anymore
 				_clip = null;
 				GetComponent<AudioSource>().clip = null;
+				StopFollow();	//the next play does not follow this one's target
 				// Back to defaults so a later playlist played without an override does not inherit
 				// this one's settings.
 				playlistAudioSetOverride.Reset();
@@ -164,7 +165,7 @@ public class AudioObj : MonoBehaviour {
 
 							if( this.GetComponent<AudioSource>().loop == false ){
 
-								state = AudioState.stop;
+								Stop();	//also ends a fade that is still running
 							}
 
 							timePlaying = 0.0f;
@@ -223,8 +224,8 @@ public class AudioObj : MonoBehaviour {
 	 * Set the settings of an audioset in the AudioSource
 	 * */
 	public void SetAudioSource(AudioSet audioSet) {	
+		channel = audioSet.channel;	//first, the defaultVolume setter normalizes with it
 		defaultVolume = audioSet.volume;
-		channel = audioSet.channel;
 
 		this.GetComponent<AudioSource>().loop = tempLoop;
 		// pitch is stored in semitones; the AudioSource wants a multiplier, e.g. 12 becomes 2.
@@ -331,7 +332,9 @@ public class AudioObj : MonoBehaviour {
 		// track 0 plays.
 		playingNowIndex = Mathf.Clamp(playlist.startTrack,0,playlist.playlist.Count-1)-1;
 		isFirstPlay = true;
-		return _PlayPlaylistTrack();
+		if( _PlayPlaylistTrack() ) return true;
+		_playlist = null;	//nothing plays: the object goes back to the pool without it
+		return false;
 		
 	}
 	

@@ -51,6 +51,18 @@ public class AudioLogicTests : EngineTest {
         Logic(step, Clip("song", 2f));
         GameObject emitter = new GameObject("emitter");
         emitter.transform.position = new Vector3(1f, 2f, 3f);
+        // The pool's one object ends this clip still fading in and following; the next play on it
+        // takes neither.
+        AudioLogic.Play("step", emitter.transform, 3f, false);
+        EngineLoop.Run(1.1f);
+        int fading = AudioLogic.Play("song", 1f, false);
+        Assert.Equal(0f, Source(fading).volume);
+        EngineLoop.Run(0.5f);
+        Assert.InRange(Source(fading).volume, 0.4f, 0.6f);
+        Assert.Equal(Vector3.zero, Obj(fading).transform.position);
+        EngineLoop.Run(0.6f);
+        Assert.Equal(1f, Source(fading).volume);
+
         int following = AudioLogic.Play("step", emitter.transform, 0f, false);
         int atPoint = AudioLogic.Play(step, new Vector3(5f, 0f, 0f), 0f, false);
         EngineLoop.Frame();
@@ -58,13 +70,7 @@ public class AudioLogicTests : EngineTest {
         EngineLoop.Frame();
         Assert.Equal(new Vector3(4f, 4f, 4f), Obj(following).transform.position);
         Assert.Equal(new Vector3(5f, 0f, 0f), Obj(atPoint).transform.position);
-
-        int fading = AudioLogic.Play("song", 1f, false);
-        Assert.Equal(0f, Source(fading).volume);
-        EngineLoop.Run(0.5f);
-        Assert.InRange(Source(fading).volume, 0.4f, 0.6f);
-        EngineLoop.Run(0.6f);
-        Assert.Equal(1f, Source(fading).volume);
+        EngineLoop.Run(1f);
 
         int looping = AudioLogic.Play(step, 0f, true);
         int delayed = AudioLogic.PlayDelayed(0.5f, "step", 0f, false);
@@ -107,10 +113,15 @@ public class AudioLogicTests : EngineTest {
         // A paused channel also pauses what starts on it later.
         AudioLogic.PauseChannel(Channel.Music);
         int later = AudioLogic.Play("music", 0f, false);
+        AudioLogic.CreatePlaylist("tunes", "mus");
+        AudioSet onMusic = new AudioSet();
+        onMusic.channel = Channel.Music;
+        int tunes = AudioLogic.Play("tunes", 0f, false, onMusic);
         Assert.False(Source(music).isPlaying);
         Assert.False(Source(later).isPlaying);
+        Assert.False(Source(tunes).isPlaying);
         AudioLogic.UnPauseChannel(Channel.Music);
-        Assert.True(Source(music).isPlaying && Source(later).isPlaying);
+        Assert.True(Source(music).isPlaying && Source(later).isPlaying && Source(tunes).isPlaying);
 
         AudioLogic.Stop(fx, 1f);
         EngineLoop.Run(0.5f);
@@ -177,6 +188,10 @@ public class AudioLogicTests : EngineTest {
         Assert.True(AudioLogic.SetAudioSource(fx, set));
         Assert.Equal(2f, Source(fx).pitch, 4);
         Assert.Equal(0.4f, Source(fx).volume, 4);
+
+        // A new play is scaled by its own channel, not by the one its object had before.
+        logic.VoiceVolume = 0f;
+        Assert.Equal(0f, Source(AudioLogic.Play("voice", 0f, false)).volume);
     }
 
     [Fact]
@@ -191,6 +206,13 @@ public class AudioLogicTests : EngineTest {
         Assert.Equal(new[] { "song3", "song1" }, mix.playlist.ConvertAll(c => c.clipName));
         Assert.Equal("fx", AudioLogic.GetClip("fx").clipName);
         Assert.Null(AudioLogic.GetClip("songs"));
+        // A playlist with no clip plays nothing, and its object goes back to the pool clean.
+        AudioLogic.CreatePlaylist("ghost", new List<string> { "nope" });
+        Assert.Equal(0, AudioLogic.Play("ghost", 0f, false));
+        int fx = AudioLogic.Play("fx", 0f, false);
+        Assert.Equal(fx, AudioLogic.IsPlaying("fx"));
+        AudioLogic.Stop(fx);
+        EngineLoop.Frame();
 
         List<string> ended = new List<string>();
         AudioLogic.OnPlayEnd handler = (id, what) => ended.Add(what);
@@ -267,13 +289,17 @@ public class AudioLogicTests : EngineTest {
 
     [Fact]
     public void A8InspectorShowsWhatPlays() {
-        AudioLogic logic = Logic(Clip("song1", 2f), Clip("song2", 2f), Clip("fx", 1f));
+        ClipAudio fast = Clip("fast", 2f);
+        fast.audioSet.pitch = 12;
+        AudioLogic logic = Logic(Clip("song1", 2f), Clip("song2", 2f), Clip("fx", 1f), fast);
         AudioLogic.CreatePlaylist("songs", "song");
         int fx = AudioLogic.Play("fx", 0f, false);
         int songs = AudioLogic.Play("songs", 0f, false);
+        int doubled = AudioLogic.Play("fast", 0f, false);
         EngineLoop.Run(0.5f);
         string shown = Output(() => logic.ShowCurrentPlayInspector());
         Assert.Contains(fx + "  fx  0.50/1.00 [sec]", shown);
+        Assert.Contains(doubled + "  fast  0.50/1.00 [sec]", shown);
         Assert.Contains(songs + " songs[0]-song1 0.50/2.00 [sec]", shown);
     }
 
