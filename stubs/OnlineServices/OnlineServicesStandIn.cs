@@ -21,19 +21,16 @@ namespace DraraTra
 		private Dictionary<int, Action> bannerOpenCallbacks = new Dictionary<int, Action>();
 		private Action onInterstitialClosed;
 		private Action onInterstitialLoaded;
-		private Action onInterstitialLoadFail;
-		private Action onInterstitialLeftApplication;
 
 		//ANALYTICS
-		public string trackingId;
 		public List<string> analyticsHits = new List<string>();
 
 		//BILLING
 		public List<string> productIds = new List<string> { RRDataKeys.IN_APP_PURCHASE_REMOVE_ADS };
 		private List<string> owned = new List<string>();
-		private Action billingConnectSuccess, billingConnectFailure;
+		private Action billingConnectSuccess;
 		private Action<string> purchaseSuccess, purchaseFailure;
-		private Action<List<string>> restoreSuccess, restoreFailure;
+		private Action<List<string>> restoreSuccess;
 
 		//GAME SERVICES
 		public string playerId = "local-player";
@@ -43,8 +40,8 @@ namespace DraraTra
 		private RR_ConnectionState connectionState = RR_ConnectionState.DISCONNECTED;
 		private Dictionary<string, long> scores = new Dictionary<string, long>();
 		private Dictionary<string, float> achievementProgress = new Dictionary<string, float>();
-		private Action onPlayerConnected, onPlayerDisconnected;
-		private Action<RR_Score> scoreSubmittedSuccess, scoreSubmittedFailure;
+		private Action onPlayerConnected;
+		private Action<RR_Score> scoreSubmittedSuccess;
 
 		private static void Print(string text)
 		{
@@ -57,8 +54,8 @@ namespace DraraTra
 		public override bool RR_AD_IsInitialized() { return adsInitialized; }
 		public override void RR_AD_AddCallback_OnInterstitialClosed(Action _OnInterstitialClosed) { onInterstitialClosed = _OnInterstitialClosed; }
 		public override void RR_AD_AddCallback_OnInterstitialLoaded(Action _OnInterstitialLoaded) { onInterstitialLoaded = _OnInterstitialLoaded; }
-		public override void RR_AD_AddCallback_OnInterstitialLoadFail(Action _OnInterstitialLoadFail) { onInterstitialLoadFail = _OnInterstitialLoadFail; }
-		public override void RR_AD_AddCallback_OnInterstitialLeftApplication(Action _OnInterstitialLeftApplication) { onInterstitialLeftApplication = _OnInterstitialLeftApplication; }
+		public override void RR_AD_AddCallback_OnInterstitialLoadFail(Action _OnInterstitialLoadFail) { }
+		public override void RR_AD_AddCallback_OnInterstitialLeftApplication(Action _OnInterstitialLeftApplication) { }
 
 		public override void RR_AD_LoadInterstitial()
 		{
@@ -106,7 +103,7 @@ namespace DraraTra
 
 		// -----------------------------------------------------------------------------------------
 		// Analytics
-		public override void RR_Analytics_SetTrackingId(string _trackingId) { trackingId = _trackingId; }
+		public override void RR_Analytics_SetTrackingId(string _trackingId) { }
 		public override void RR_Analytics_StartTracking() { Print("analytics tracking started"); }
 
 		public override void RR_Analytics_SendEventHit(string category, string action, string label = "", int val = -1, bool trackLevelName = false)
@@ -137,7 +134,6 @@ namespace DraraTra
 		public override void RR_InAppPurchase_AddCallback_OnBillingConnectFinishedAction(Action _successAction, Action _failureAction)
 		{
 			billingConnectSuccess = _successAction;
-			billingConnectFailure = _failureAction;
 		}
 
 		public override void RR_InAppPurchase_AddCallback_OnPurchaseFlowFinishedAction(Action<string> _successAction, Action<string> _failureAction)
@@ -149,7 +145,6 @@ namespace DraraTra
 		public override void RR_InAppPurchase_AddCallback_OnPurchasesRestoreFinishedAction(Action<List<string>> _successAction, Action<List<string>> _failureAction)
 		{
 			restoreSuccess = _successAction;
-			restoreFailure = _failureAction;
 		}
 
 		/// <summary>No payment can be made here: the purchase flow always ends unpaid.</summary>
@@ -192,7 +187,7 @@ namespace DraraTra
 		}
 
 		public override void RR_GameService_AddCallback_OnPlayerConnected(Action _playerConnect) { onPlayerConnected = _playerConnect; }
-		public override void RR_GameService_AddCallback_OnPlayerDisconnected(Action _playerDisconnect) { onPlayerDisconnected = _playerDisconnect; }
+		public override void RR_GameService_AddCallback_OnPlayerDisconnected(Action _playerDisconnect) { }
 
 		public override RR_Player RR_GameService_GetPlayer()
 		{
@@ -262,7 +257,6 @@ namespace DraraTra
 		public override void RR_GameService_ActionScoreSubmitted(Action<RR_Score> _successActionScoreSubmitted, Action<RR_Score> _failureActionScoreSubmitted)
 		{
 			scoreSubmittedSuccess = _successActionScoreSubmitted;
-			scoreSubmittedFailure = _failureActionScoreSubmitted;
 		}
 
 		public override void RR_GameService_ShowLeaderBoardsUI()

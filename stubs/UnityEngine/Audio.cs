@@ -2,7 +2,7 @@
 // with the frames (times its pitch) and it stops at the clip's end unless it loops. Not Unity's code;
 // only the members this project calls.
 namespace UnityEngine {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Logarithmic, Linear }
 
     public sealed class AudioClip : Object {
         public int samples { get; private set; }
@@ -60,7 +60,7 @@ namespace UnityEngine {
         }
 
         internal void Advance(float seconds) {
-            if (!playing || clip == null || !enabled) {
+            if (!playing || clip == null) {
                 return;
             }
             time += seconds * pitch;

@@ -162,8 +162,7 @@ namespace UnityEngine {
                     return;
                 }
             }
-            Behaviour b = c as Behaviour;
-            if (b != null && b.enabled && !c.enabledCalled) {
+            if (c is Behaviour && !c.enabledCalled) {
                 c.enabledCalled = true;
                 Call(c, "OnEnable");
             }

@@ -17,7 +17,6 @@ namespace UnityEngine {
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) {
             this.name = name;
             rootScene = EngineLoop.SceneForNewObjects();
@@ -152,35 +151,13 @@ namespace UnityEngine {
 
         public GameObject gameObject { get { return gameObjectValue; } }
         public Transform transform { get { return gameObjectValue.transform; } }
-        public string tag { get { return gameObjectValue.tag; } set { gameObjectValue.tag = value; } }
+        public string tag { set { gameObjectValue.tag = value; } }
         public override string name { get { return gameObjectValue.name; } set { gameObjectValue.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component {
-        private bool enabledValue = true;
-        public bool enabled {
-            get { return enabledValue; }
-            set {
-                if (value == enabledValue) {
-                    return;
-                }
-                enabledValue = value;
-                if (value) {
-                    EngineLoop.WakeComponent(this);
-                }
-                else {
-                    EngineLoop.DisableComponent(this);
-                }
-            }
-        }
     }
 
     public class MonoBehaviour : Behaviour {

@@ -22,7 +22,7 @@ namespace UnityEngine {
         public float mass = 1f;
     }
 
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
     public class RuntimeAnimatorController : Object {
     }
