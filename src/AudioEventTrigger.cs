@@ -56,15 +56,15 @@ public class AudioEventTrigger : MonoBehaviour {
     }
 
     void OnEnable() {
+        ableToPlay = true; // the cooldown that OnDisable cut short is over
         if(onEnable) {
             PlayOnTrigger(enableEvent, transform);
         }
     }
 
     void OnDisable() {
-        // Only the cooldown coroutine clears this flag, and Unity stops coroutines on disable, so
-        // after re-enabling, collision and trigger callbacks stay blocked until a play from
-        // OnEnable starts a new cooldown.
+        // Collision and trigger callbacks stay blocked while disabled; OnEnable lifts the block,
+        // since Unity stops the cooldown coroutine on disable.
         ableToPlay = false;
     }
 
@@ -84,10 +84,10 @@ public class AudioEventTrigger : MonoBehaviour {
         // 256 passes and a mask of 0 does not.
         if(onCollisionEnter && ableToPlay && reactionLayer == (reactionLayer | (1 << collision.gameObject.layer))) {
             // Impact strength is the closing speed along the first contact normal times the other
-            // body's mass. For example, a speed of 3 along the normal on a 2 kg body gives 6. Its
-            // sign depends on the normal's direction, so the limit below compares the absolute
-            // value.
-            float hitPower = Vector3.Dot(collision.contacts[0].normal, collision.relativeVelocity) * collision.rigidbody.mass;
+            // body's mass, or this object's own when the other has no Rigidbody (a static wall).
+            // For example, a speed of 3 along the normal on a 2 kg body gives 6. Its sign depends
+            // on the normal's direction, so the limit below compares the absolute value.
+            float hitPower = Vector3.Dot(collision.contacts[0].normal, collision.relativeVelocity) * (collision.rigidbody != null ? collision.rigidbody : GetComponent<Rigidbody>()).mass;
 
             if(Mathf.Abs(hitPower) > hitPowerTriggerLimit) {
                 PlayOnCollision(collisionEnterEvent, collision);
@@ -97,9 +97,11 @@ public class AudioEventTrigger : MonoBehaviour {
 
     void OnCollisionExit(Collision collision) {
         if(onCollisionExit && ableToPlay && reactionLayer == (reactionLayer | (1 << collision.gameObject.layer))) {
-            // This uses this object's own Rigidbody mass rather than the other body's mass used on
-            // enter.
-            float hitPower = Vector3.Dot(collision.contacts[0].normal, collision.relativeVelocity) * GetComponent<Rigidbody>().mass;
+            // This uses this object's own Rigidbody mass, when it has one, rather than the other
+            // body's mass used on enter. An exit usually reports no contact point, so then the
+            // whole relative speed counts.
+            float speed = collision.contacts.Length > 0 ? Vector3.Dot(collision.contacts[0].normal, collision.relativeVelocity) : collision.relativeVelocity.magnitude;
+            float hitPower = speed * (GetComponent<Rigidbody>() != null ? GetComponent<Rigidbody>() : collision.rigidbody).mass;
 
             if(Mathf.Abs(hitPower) > hitPowerTriggerLimit) {
                 PlayOnCollision(collisionExitEvent, collision);
@@ -158,7 +160,8 @@ public class AudioEventTrigger : MonoBehaviour {
 
             case AudioEmitterOption.HitPosition:
                 if(audioEvent.maxCapped == 0) {
-                    AudioLogic.Play(audioEvent.clipName, collision.contacts[0].point, 0f, false, currentAudioSetOverride);
+                    // With no contact point (an exit), this plays at this object's position.
+                    AudioLogic.Play(audioEvent.clipName, collision.contacts.Length > 0 ? collision.contacts[0].point : transform.position, 0f, false, currentAudioSetOverride);
                 } else {
                     // When capped, the sound follows the collider's transform rather than the
                     // contact point.

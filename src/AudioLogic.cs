@@ -1162,11 +1162,10 @@ public class AudioLogic : IZSingleton<AudioLogic> {
     }
 
     /// <summary>
-    /// Only id 0 is checked here. Any other id is looked up directly with the indexer, which throws
-    /// when the id is not in the dictionary.
+    /// An id that is not playing, such as one that has ended, only gives the warning.
     /// </summary>
     private void _Pause(int whatToPause) {
-        if (whatToPause != 0) {
+        if (playDictionary.ContainsKey(whatToPause)) {
             playDictionary[whatToPause].Pause();
         }
         else if (audioLogicDebug) {
@@ -1203,10 +1202,10 @@ public class AudioLogic : IZSingleton<AudioLogic> {
     }
 
     /// <summary>
-    /// As in _Pause(int), only id 0 is checked before the direct dictionary lookup.
+    /// As in _Pause(int), an id that is not playing only gives the warning.
     /// </summary>
     private void _UnPause(int whatToUnPauseId) {
-        if (whatToUnPauseId != 0) {
+        if (playDictionary.ContainsKey(whatToUnPauseId)) {
             playDictionary[whatToUnPauseId].UnPause();
         }
         else if (audioLogicDebug) {

@@ -64,6 +64,7 @@ public class AudioObj : MonoBehaviour {
 	private bool isStopping = false;	//determine if the object is in the fade out phase used in Stop
 
 	private bool isPlaylistPlaying = false;
+	private bool isPlaylistOverridden = false;	//the playlist was played with an AudioSet override; else each track keeps its own
 	private bool isFirstPlay = true;	//it's the first track in a playlist
 	private int playingNowIndex = 0;	//Index of the song in the playlist
 	private int continuousPlayCounter = 0;	//used for once in Continuous playlist
@@ -185,7 +186,7 @@ public class AudioObj : MonoBehaviour {
 							t += Time.deltaTime / fadeTime;
 							defaultVolume = Mathf.Lerp(startVolume, targetVol, t); 
 
-							// Keeps the playlist override in step, so the next track, which is
+							// Keeps the playlist override in step, so the next track, when it is
 							// played with that override, starts at the faded volume.
 							if( playlist != null ) playlistAudioSetOverride.volume = defaultVolume;
 
@@ -289,12 +290,13 @@ public class AudioObj : MonoBehaviour {
 		GetComponent<AudioSource>().Play();
 		
 		// With a fade in the volume starts at 0 and rises to audioSet.volume; if a fade is already
-		// running, the ramp starts from the current volume instead of jumping to 0.
+		// running, the ramp starts from that fade's current volume instead of jumping to 0.
 		if (fadeInTime > 0f) { //if there is a fadeIn we fade out the song to the audioset value if not nothing happen
 			//we don't want to start fading out if the audio is already fading in from a previous called with a fadeInTime
 
 			if( isFading == true ){
 				isFading = false;
+				defaultVolume = Mathf.Lerp(startVolume, targetVol, t);	//the audioSet above had set the target
 			}else{
 				//if we are not alredy fading this is what we want
 				defaultVolume = 0.0f;
@@ -318,6 +320,7 @@ public class AudioObj : MonoBehaviour {
 		_playlist = playlist;
 		_id = playId;
 		isPlaylistPlaying = true;
+		isPlaylistOverridden = audioSetOverride != null;
 		
 		if (audioSetOverride != null) {
 			//the audioset contains every options of the playlist unless the playing song has an AudioSet that override this
@@ -350,10 +353,10 @@ public class AudioObj : MonoBehaviour {
 			if (playlist.playlist[playingNowIndex] != null) {
 				
 				if (isFirstPlay) {
-					Play(_id, playlist.playlist[playingNowIndex], playlist.fadeTime, false, playlistAudioSetOverride);
+					Play(_id, playlist.playlist[playingNowIndex], playlist.fadeTime, false, isPlaylistOverridden ? playlistAudioSetOverride : null);
 					isFirstPlay = false;
 				} else {
-					Play(_id, playlist.playlist[playingNowIndex], 0f, false, playlistAudioSetOverride);
+					Play(_id, playlist.playlist[playingNowIndex], 0f, false, isPlaylistOverridden ? playlistAudioSetOverride : null);
 				}
 				
 				found = true;
@@ -499,8 +502,8 @@ public class AudioObj : MonoBehaviour {
 	public bool Fade(float targetVolume, float _fadeTime) {
 		if (state == AudioState.playing) {
 			
-			if (fadeTime <= 0)
-				fadeTime = 0.001f;
+			if (_fadeTime <= 0)
+				_fadeTime = 0.001f;
 			
 			startVolume = defaultVolume;
 			t = 0;
@@ -513,16 +516,16 @@ public class AudioObj : MonoBehaviour {
 			float songTimeRemaining = this.GetComponent<AudioSource>().time / this.GetComponent<AudioSource>().pitch; //songlenth - timepass
 			
 			
-			//is this AudioObject playing for the first time this song?
+			//is this AudioObject playing for the first time this song? A looping song has no end to fade before
 			if (this.GetComponent<AudioSource>().isPlaying == true) {
 				//If the remaining time is shoter than the fade we fade out the song to the required time
-				if (fadeTime >= (songLenght - songTimeRemaining)) {
+				if (!this.GetComponent<AudioSource>().loop && fadeTime >= (songLenght - songTimeRemaining)) {
 					fadeTime = (songLenght - songTimeRemaining);
 				}
 				
 			} else {
 				//if it's the first time i don't have the remaining time, just check with the song lenght
-				if (fadeTime >= songLenght) {
+				if (!this.GetComponent<AudioSource>().loop && fadeTime >= songLenght) {
 					fadeTime = songLenght;
 				}
 			}

@@ -56,10 +56,10 @@ public class ClipsLibrary: ScriptableObject {
 	//Get an AudioClip by its name from the AudioClip dictionary
 	public ClipAudio GetClip(string name) {
 		// Clip names win over playlist names; a playlist name returns a random clip from it, an
-		// unknown name null.
+		// empty playlist or an unknown name null.
 		if (clips.ContainsKey(name)) {
 			return clips[name];
-		} else if (playlists.ContainsKey(name)){
+		} else if (playlists.ContainsKey(name) && playlists[name].playlist.Count > 0){
 			
 			int index = UnityEngine.Random.Range(0, playlists[name].playlist.Count);
 			

@@ -117,6 +117,9 @@ public class AudioLogicTests : EngineTest {
         AudioSet onMusic = new AudioSet();
         onMusic.channel = Channel.Music;
         int tunes = AudioLogic.Play("tunes", 0f, false, onMusic);
+        // Without an override, a playlist's track plays with its clip's own set, here on Music.
+        int ownSet = AudioLogic.Play("tunes", 0f, false);
+        Assert.False(Source(ownSet).isPlaying);
         Assert.False(Source(music).isPlaying);
         Assert.False(Source(later).isPlaying);
         Assert.False(Source(tunes).isPlaying);
@@ -128,6 +131,8 @@ public class AudioLogicTests : EngineTest {
         Assert.InRange(Source(fx).volume, 0.3f, 0.7f);
         EngineLoop.Run(0.6f);
         Assert.False(AudioLogic.IsPlaying(fx));
+        AudioLogic.Pause(fx);
+        AudioLogic.UnPause(fx);
 
         AudioLogic.Stop("music");
         EngineLoop.Frame();
@@ -358,11 +363,20 @@ public class AudioLogicTests : EngineTest {
         go.SendMessage("OnCollisionEnter", strong);
         Assert.Single(Object.FindObjectsOfType<AudioObj>(), o => o.clip != null && o.clip.clipName == "hit");
 
-        // On exit the hit power uses this object's own mass: 3 x 0.5 passes the limit of 1.
+        // A static wall has no Rigidbody: this object's own mass counts, 3 x 0.5 passes the limit.
+        EngineLoop.Run(1.1f);
+        go.SendMessage("OnCollisionEnter", new Collision { gameObject = other, relativeVelocity = strong.relativeVelocity, contacts = strong.contacts });
+        Assert.NotEqual(0, AudioLogic.IsPlaying("hit"));
+
+        // On exit the hit power uses this object's own mass: 3 x 0.5 passes the limit of 1. An exit
+        // with no contact point counts the whole speed.
         EngineLoop.Run(0.6f);
         go.SendMessage("OnCollisionExit", strong);
         EngineLoop.Frame();
         Assert.Equal(new Vector3(2f, 0f, 0f), Obj(AudioLogic.IsPlaying("exit")).transform.position);
+        EngineLoop.Run(1.1f);
+        go.SendMessage("OnCollisionExit", new Collision { gameObject = other, relativeVelocity = strong.relativeVelocity, contacts = new ContactPoint[0] });
+        Assert.NotEqual(0, AudioLogic.IsPlaying("exit"));
         EngineLoop.Run(0.6f);
         Collider collider = other.AddComponent<Collider>();
         go.SendMessage("OnTriggerEnter", collider);
@@ -371,6 +385,14 @@ public class AudioLogicTests : EngineTest {
         EngineLoop.Run(0.6f);
         go.SendMessage("OnTriggerExit", collider);
         Assert.Equal(new Vector3(0f, 5f, 0f), Obj(AudioLogic.IsPlaying("leave")).transform.position);
+
+        // Disabled and enabled again with no enable sound: the next hit plays.
+        trigger.onEnable = false;
+        go.SetActive(false);
+        go.SetActive(true);
+        EngineLoop.Run(1.1f);
+        go.SendMessage("OnTriggerEnter", collider);
+        Assert.NotEqual(0, AudioLogic.IsPlaying("enter"));
     }
 
     [Fact]
@@ -380,7 +402,9 @@ public class AudioLogicTests : EngineTest {
         library.clipsList.Add(Clip("b", 1f));
         AudioPlaylist list = new AudioPlaylist("list", new List<ClipAudio> { library.clipsList[0], Clip("gone", 1f), Clip("lost", 1f), library.clipsList[1] });
         library.playlistList.Add(list);
+        library.playlistList.Add(new AudioPlaylist("empty"));
         library.Initialize();
+        Assert.Null(library.GetClip("empty"));
         Assert.Equal("a", library.GetClip("a").clipName);
         Assert.Contains(library.GetClip("list"), list.playlist);
         Assert.Null(library.GetClip("zzz"));
