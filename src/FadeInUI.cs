@@ -56,12 +56,17 @@ public class FadeInUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Puts the panel back at its start position so the next enable slides it down again.
+    /// Puts the panel back at its start position so the next enable slides it down again; buttons
+    /// that a slide cut short had disabled are turned back on.
     /// </summary>
     private void OnDisable()
     {
         if(slideDown)
         {
+            if(disableButtonOnSlide && rectT.anchoredPosition != targetPosition)
+            {
+                IZSingleton<DraraTra.UIController>.Instance.rrUIHandler.EnableButtons(true);
+            }
             ResetSlideDown();
         }
     }
@@ -199,8 +204,8 @@ public class FadeInUI : MonoBehaviour {
     {
         if(disableButtonOnSlide)
         {
-            // Buttons are disabled during the slide and turned back on only when SlideDown
-            // completes. If the object is disabled mid-slide, that second call never runs.
+            // Buttons are disabled during the slide and turned back on when SlideDown completes, or
+            // by OnDisable if the object is disabled mid-slide.
             IZSingleton<DraraTra.UIController>.Instance.rrUIHandler.EnableButtons(false);
         }
 

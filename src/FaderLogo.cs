@@ -69,12 +69,12 @@ public class FaderLogo : MonoBehaviour
         if (logoImage != null)
         {
             // Alpha step per frame: with secondsIn 1 at 60 fps, that is about 0.0167, so the fade
-            // takes about 1s. If the step is over 0.5, for example after a frame hitch, the frame
-            // is skipped so the fade cannot jump almost instantly.
+            // takes about 1s. If the step is over 0.5, for example after a frame hitch, it is held
+            // at 0.5 so the fade cannot jump almost instantly.
             float value = Time.unscaledDeltaTime / _seconds * 1f;
             if (value > 0.5f)
             {
-                return false;
+                value = 0.5f;
             }
 
             float _alpha = Mathf.MoveTowards(logoImage.color.a, targetAlpha, value);

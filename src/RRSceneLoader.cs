@@ -35,8 +35,9 @@ public class RRSceneLoader : IZSingleton<RRSceneLoader>{
 			DestroyImmediate(this.gameObject);
 		}
 
-		// Loading starts once, only after save data is loaded and the logo has finished fading in.
-		bool loadThingsFirst = IZSingleton<DraraTra.SaveController>.Instance.loaded && !loadingMainScene && tweenAlpha.isTweenForwardDone;
+		// Loading starts once, only after save data is loaded and the logo, if any, has finished
+		// fading in.
+		bool loadThingsFirst = IZSingleton<DraraTra.SaveController>.Instance.loaded && !loadingMainScene && (tweenAlpha == null || tweenAlpha.isTweenForwardDone);
 
 		if(loadThingsFirst){
 			loadingMainScene = true;
@@ -45,7 +46,7 @@ public class RRSceneLoader : IZSingleton<RRSceneLoader>{
 
 		if(loadingMainScene){
 			// The scene is made active only once the async load reports done.
-			if((op != null) && op.isDone && !mainSceneLoaded && tweenAlpha.isTweenForwardDone){
+			if((op != null) && op.isDone && !mainSceneLoaded && (tweenAlpha == null || tweenAlpha.isTweenForwardDone)){
 				mainSceneLoaded = true;
 				Scene mainScene = SceneManager.GetSceneByName(sceneName);
 				SceneManager.SetActiveScene(mainScene);
@@ -57,15 +58,16 @@ public class RRSceneLoader : IZSingleton<RRSceneLoader>{
 
 		// Menu UI is disabled while the logo fades out. _minTimeLogoShown is passed to the
 		// backward tween.
-		if(isMainSceneActive && !deactivateMenuUI && tweenAlpha.isTweenForwardDone){
+		if(isMainSceneActive && !deactivateMenuUI && (tweenAlpha == null || tweenAlpha.isTweenForwardDone)){
 			 IZSingleton<DraraTra.UIController>.Instance.EnableUIController(false);	
 
 			//i'll Wait _minTimeLigoShown
-			tweenAlpha.StartTweenBackward(_minTimeLogoShown);
+			if(tweenAlpha != null) tweenAlpha.StartTweenBackward(_minTimeLogoShown);
             deactivateMenuUI = true;
 		}
-		// UI is re-enabled, and the object is destroyed at the top of the next Update.
-		if(tweenAlpha.isTweenBackwardDone){
+		// UI is re-enabled, and the object is destroyed at the top of the next Update; with no logo,
+		// that follows the menu UI's disabling at once.
+		if(deactivateMenuUI && (tweenAlpha == null || tweenAlpha.isTweenBackwardDone)){
             IZSingleton<DraraTra.UIController>.Instance.EnableUIController(true);
             canDestroy = true;
 		}

@@ -44,8 +44,8 @@ public class RRTweenCountdown : MonoBehaviour {
 
     void InitPulseNumber()
     {
-        // Update runs this once per start, so each run lowers resizeTextMaxSize by a net 20 before
-        // the countdown adds it back.
+        // Update runs this once per start, so each run lowers resizeTextMaxSize by 20 before the
+        // countdown adds it back.
         countdownText.resizeTextMaxSize -= 20;
         maxSizeStart = countdownText.resizeTextMaxSize;
         maxSizeTarget = countdownText.resizeTextMaxSize + 50;
@@ -66,18 +66,17 @@ public class RRTweenCountdown : MonoBehaviour {
         while (countNumber > 0)
         {
             countdownText.text = "" + countNumber;
-            // 20 steps of 2 at about 0.033s each: roughly 0.66s per number and a 40 shrink. The
-            // following +50 leaves a net gain of +10 per number.
+            // 20 steps of 2 at about 0.033s each: roughly 0.66s per number and a 40 shrink, which
+            // the following +40 resets.
             for (int i = 0; i < 20; i++)
             {
                 countdownText.resizeTextMaxSize -= 2;
                 yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.033f));
             }
-            countdownText.resizeTextMaxSize += 50;
+            countdownText.resizeTextMaxSize += 40;
             countNumber--;
         }
-        // Net change per run: -20 + 3×10 + 20 = +30, so resizeTextMaxSize keeps growing across
-        // repeated runs.
+        // Net change per run: -20 + 3×0 + 20 = 0, so each run starts from the same size.
         countdownText.resizeTextMaxSize += 20;
         countdownText.text = "GO!";
         yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.4f));

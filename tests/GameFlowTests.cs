@@ -36,6 +36,15 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
+    public void G1WithoutALogoTheLoaderStillShowsTheMenu() {
+        StartExample(User);
+        Object.FindObjectOfType<RRSceneLoader>().tweenAlpha = null;
+        EngineLoop.Run(1f);
+        Assert.Equal("0", Shown("BestScore"));
+        Assert.Null(Object.FindObjectOfType<RRSceneLoader>());
+    }
+
+    [Fact]
     public void G2StartUpHandsTheStoredDataOnAndAppliesTheSettings() {
         StartToMenu(User + "bestScore\t7\nmusicEnabled\tFalse\nsoundEnabled\tTrue\n");
         Assert.Equal(GameState.Menu, UI.uiGameState);

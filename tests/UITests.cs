@@ -67,6 +67,17 @@ public class UITests : EngineTest {
         EngineLoop.Run(0.6f);
         Assert.Equal(Vector2.zero, At(go));
         Assert.True(position.isTweenBackwardDone);
+
+        // Steps over the limits (0.5 of alpha, 40 units) are held at them, so the tweens still end.
+        alpha.forwardLen = 0f;
+        alpha.StartTweenForward();
+        EngineLoop.Run(0.05f);
+        Assert.Equal(1f, image.color.a);
+        position.forwardLen = 0.1f;
+        position.targetPosition = new Vector2(1000f, 0f);
+        position.StartTweenForward();
+        EngineLoop.Run(0.5f);
+        Assert.Equal(new Vector2(1000f, 0f), At(go));
     }
 
     [Fact]
@@ -184,7 +195,7 @@ public class UITests : EngineTest {
         Assert.Equal("3 2 1 GO!", seen);
         Assert.Equal(1, receiver.calls);
         Assert.False(countdownObject.activeSelf);
-        Assert.Equal(70, countdown.countdownText.resizeTextMaxSize);
+        Assert.Equal(40, countdown.countdownText.resizeTextMaxSize);
     }
 
     [Fact]
@@ -268,6 +279,8 @@ public class UITests : EngineTest {
         fade.slideUp = false;
         fade.RunSlideUp();
         Assert.False(panel.activeSelf);
+        // Hidden mid-slide: the buttons are back on.
+        Assert.True(button.interactable);
     }
 
     [Fact]

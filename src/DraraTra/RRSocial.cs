@@ -16,9 +16,9 @@ namespace DraraTra
 		{
 			get
 			{
-				// Cached after the first successful lookup; when the tagged object has no RRSocial
-				// component an assertion is logged, null returned, and the next call searches
-				// again.
+				// Cached after the first successful lookup; when no object has the tag or it has no
+				// RRSocial component an assertion is logged, null returned, and the next call
+				// searches again.
 				if (_instance != null) 
 				{ 
 					return _instance; 
@@ -26,7 +26,8 @@ namespace DraraTra
 				else 
 				{
 					// search for RR Social instance
-					_instance = GameObject.FindGameObjectWithTag("RRSocial").GetComponent<RRSocial>();				
+					GameObject socialObj = GameObject.FindGameObjectWithTag("RRSocial");
+					_instance = socialObj != null ? socialObj.GetComponent<RRSocial>() : null;				
 					if (_instance == null)
 					{
 						Debug.LogAssertion("WARNING - cannot find any RRSocial in the scene");

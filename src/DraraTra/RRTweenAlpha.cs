@@ -34,11 +34,11 @@ namespace DraraTra
 				// 1 over 0.5 s at 60 fps moves about 0.033 per frame.
 				float deltaX = (Time.unscaledDeltaTime / _seconds) * alphaDelta;
 
-				//probably frame rate is low
+				//probably frame rate is low: the step is held at the max
 				if (deltaX > 1f * .5f)
 				{
 					Debug.Log("tween alpha - check max delta " + deltaX);
-					return false;
+					deltaX = 1f * .5f;
 				}
 					
 				var newValue = Mathf.MoveTowards(mGraphic.color.a, targetAlphaActual, deltaX);
@@ -94,14 +94,12 @@ namespace DraraTra
 		{
 			if (mGraphic != null)
 			{
-				// Here changeInteractable drives raycastTarget and changeRaycastTarget drives
-				// Selectable.interactable.
-				if (changeInteractable)
+				if (changeRaycastTarget)
 				{
 					mGraphic.raycastTarget = true;
 				}
 				
-				if (changeRaycastTarget)
+				if (changeInteractable)
 				{
 					Selectable interactivity = GetComponent<Selectable>();
 					if (interactivity != null)
@@ -120,12 +118,12 @@ namespace DraraTra
 		{
 			if (mGraphic != null)
 			{
-				if (changeInteractable)
+				if (changeRaycastTarget)
 				{
 					mGraphic.raycastTarget = false;
 				}
 				
-				if (changeRaycastTarget)
+				if (changeInteractable)
 				{
 					Selectable interactivity = GetComponent<Selectable>();
 					if (interactivity != null)

@@ -20,12 +20,12 @@ namespace DraraTra
             float scalar = Time.unscaledDeltaTime / _seconds;
             Vector2 move = new Vector2(scalar * deltaVector.x, scalar * deltaVector.y);
 
-            // A step over 40 units on either axis is skipped for this frame and reported as not
-            // finished.
+            // A step over 40 units on either axis is cut down to 40 on the longer axis, keeping the
+            // direction.
             if (move.x > 40 || move.y > 40)
             {
                 Debug.Log("tween pos - check max delta - delta X : "+move.x+" delta Y " + move.y);
-                return false;
+                move = move * (40 / Mathf.Max(move.x, move.y));
             }
 
             RectTransform uimg = GetComponent<RectTransform>();

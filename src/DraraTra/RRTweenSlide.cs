@@ -126,6 +126,7 @@ namespace DraraTra{
 		
 		public void CompareUI(){
 			InitReferences();
+			StopAllCoroutines();	//a slide up or a disappearing still running would hide the reopened panel
 			
 			if (slideDown){
 				SetManuallyPosition(false);
