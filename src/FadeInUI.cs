@@ -40,6 +40,7 @@ public class FadeInUI : MonoBehaviour {
     private bool initRefBool = false;
     private bool initAnimatorBool = false;
     private bool initialized = false;
+    private bool buttonsDisabledBySlide = false;	//SlideDown turned the buttons off and has not turned them on yet
 
     /// <summary>
     /// Setup runs here rather than in Start because OnEnable fires first, and the init flags make
@@ -63,8 +64,9 @@ public class FadeInUI : MonoBehaviour {
     {
         if(slideDown)
         {
-            if(disableButtonOnSlide && rectT.anchoredPosition != targetPosition)
+            if(buttonsDisabledBySlide)
             {
+                buttonsDisabledBySlide = false;
                 IZSingleton<DraraTra.UIController>.Instance.rrUIHandler.EnableButtons(true);
             }
             ResetSlideDown();
@@ -207,6 +209,7 @@ public class FadeInUI : MonoBehaviour {
             // Buttons are disabled during the slide and turned back on when SlideDown completes, or
             // by OnDisable if the object is disabled mid-slide.
             IZSingleton<DraraTra.UIController>.Instance.rrUIHandler.EnableButtons(false);
+            buttonsDisabledBySlide = true;
         }
 
         float time = Time.realtimeSinceStartup;
@@ -224,6 +227,7 @@ public class FadeInUI : MonoBehaviour {
         if(disableButtonOnSlide)
         {
             IZSingleton<DraraTra.UIController>.Instance.rrUIHandler.EnableButtons(true);
+            buttonsDisabledBySlide = false;
         }
     }
 
