@@ -567,8 +567,6 @@ public class AudioLogic : IZSingleton<AudioLogic> {
     /// </summary>
     private bool[] pausedChannels = new bool[4];
 
-    private Color green = new Color(0f, 1f, 0f, 1f);
-
 
     /// <summary>
     /// The counter keeps the pooled GameObject names distinct. It is raised in the AudioSource
@@ -789,7 +787,7 @@ public class AudioLogic : IZSingleton<AudioLogic> {
 
         catch (Exception ex) {
             Debug.Log(ex.ToString());
-            return 0; ;
+            return 0;
         }
     }
 
@@ -813,7 +811,7 @@ public class AudioLogic : IZSingleton<AudioLogic> {
         }
         catch (Exception ex) {
             Debug.Log(ex.ToString());
-            return 0; ;
+            return 0;
         }
     }
 
@@ -837,7 +835,7 @@ public class AudioLogic : IZSingleton<AudioLogic> {
         }
         catch (Exception ex) {
             Debug.Log(ex.ToString());
-            return 0; ;
+            return 0;
         }
     }
 
@@ -1419,7 +1417,7 @@ public class AudioLogic : IZSingleton<AudioLogic> {
                     }
                     else {
                         info = string.Format("{0:d}  {1}  {2}/{3} [sec]", used[i].id, used[i].clip.clipName, t1.ToString("0.00"), t2.ToString("0.00"));
-                        GUI.backgroundColor = green;
+                        GUI.backgroundColor = Color.green;
                     }
 
                     GUI.Box(r2, GUIContent.none, new GUIStyle("Box"));

@@ -106,9 +106,6 @@ public class ClipsLibrary: ScriptableObject {
 	 * */
 	public void CheckPlaylistIntegrity() {
 		
-		string list = "";
-		clipsList.ForEach(s=>list = list + s.clipName + " ");
-
 		for (int i = 0; i < playlistList.Count; i++) {			
 			for (int j = 0; j < playlistList[i].playlist.Count; j++) {
 				// Matched by clipName; j steps back after RemoveAt so the entry shifted into place

@@ -22,7 +22,7 @@ public abstract class IZSingleton<T> : MonoBehaviour where T : IZSingleton<T>
 				GameObject prefabObject = (prefab != null && !string.IsNullOrEmpty(prefab.Name)) ? Resources.Load(prefab.Name) as GameObject : null;
 				if (prefabObject != null)
 				{
-					_instance = ((GameObject)Instantiate(prefabObject)).GetComponent<T>();
+					_instance = Instantiate(prefabObject).GetComponent<T>();
 				}
 				else
 				{

@@ -14,5 +14,5 @@ public class PrefabAttribute : Attribute
     /// </summary>
     public PrefabAttribute(string name) { this._name = name; }
 
-    public string Name { get { string res = this._name; return res; } }
+    public string Name { get { return this._name; } }
 }

@@ -67,7 +67,7 @@ namespace DraraTra
 				int localValue = data.GetValue<int>(variable);
 				// valueToReach of zero gives an infinite or NaN percentage; infinity is then
 				// capped at 100.
-				float localValueAsPercentage = ( (float) localValue/ valueToReach)*100f;
+				float localValueAsPercentage = ( localValue/ valueToReach)*100f;
 				if (localValueAsPercentage >= 100f)
 					localValueAsPercentage = 100f;
 

@@ -11,8 +11,7 @@ namespace DraraTra{
 		//======================================================================================
 		public virtual string GetEventScoreAnalyticsString(int value){
 			Debug.LogAssertion("RRAnalyticsScoreHandler.GetEventScoreAnalyticsString - MUST EXTEND RRAnalyticsScoreHandler -> OVERRIDE GetEventScoreAnalyticsString -> ADD COMPONENT FROM INSPECTOR TO ANALYTICSCONTROLLER");
-			string _analyticsString = "default_result_score";
-			return _analyticsString;
+			return "default_result_score";
 		}
 	}
 }

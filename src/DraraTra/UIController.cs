@@ -86,7 +86,7 @@ namespace DraraTra
 			{				
 				// Instantiate places a copy of the assigned prefab in the scene; every later
 				// rrUIHandler call depends on that copy carrying an RRUIHandler component.
-				GameObject tmpUIPrefabInstatiated = (GameObject) GameObject.Instantiate(UIPrefab);
+				GameObject tmpUIPrefabInstatiated = GameObject.Instantiate(UIPrefab);
 				rrUIHandler = tmpUIPrefabInstatiated.GetComponent<RRUIHandler>();
 				if(rrUIHandler != null)
 				{
@@ -106,7 +106,7 @@ namespace DraraTra
 				// Resources.Load finds "UI_example_game" only under a Resources folder; if it is
 				// absent, UIPrefab becomes null and the Instantiate call below throws.
 				UIPrefab = Resources.Load("UI_example_game") as GameObject; //Create an example one!
-				GameObject tmpUIPrefabInstatiated = (GameObject) GameObject.Instantiate(UIPrefab);
+				GameObject tmpUIPrefabInstatiated = GameObject.Instantiate(UIPrefab);
 				if(tmpUIPrefabInstatiated != null)
 				{	
 					rrUIHandler = tmpUIPrefabInstatiated.GetComponent<RRUIHandler>();
