@@ -513,14 +513,14 @@ public class AudioObj : MonoBehaviour {
 			
 			//the song is longer than the requested fade
 			float songLenght = this.GetComponent<AudioSource>().clip.length / this.GetComponent<AudioSource>().pitch;
-			float songTimeRemaining = this.GetComponent<AudioSource>().time / this.GetComponent<AudioSource>().pitch; //songlenth - timepass
+			float songTimePassed = this.GetComponent<AudioSource>().time / this.GetComponent<AudioSource>().pitch;
 			
 			
 			//is this AudioObject playing for the first time this song? A looping song has no end to fade before
 			if (this.GetComponent<AudioSource>().isPlaying == true) {
 				//If the remaining time is shoter than the fade we fade out the song to the required time
-				if (!this.GetComponent<AudioSource>().loop && fadeTime >= (songLenght - songTimeRemaining)) {
-					fadeTime = (songLenght - songTimeRemaining);
+				if (!this.GetComponent<AudioSource>().loop && fadeTime >= (songLenght - songTimePassed)) {
+					fadeTime = (songLenght - songTimePassed);
 				}
 				
 			} else {

@@ -105,14 +105,12 @@ namespace DraraTra{
 				}
 
 				if(_isUnlocked){
-					string _score = achievement.Id;
-
 					int _eventValue = (int)rrData.GetValue<float>(RRDataKeys.NAME_TOTAL_GAME_TIME);
 
 					//=== fix invalid characters (Can't url encode the string parameter)
-					string _scoreParam = _score.Replace(" ", "_").Replace(".", "_").ToLower();
+					string _achievementParam = achievement.Id.Replace(" ", "_").Replace(".", "_").ToLower();
 
-					RRSocial.Instance.RR_Analytics_SendEventHit (RRAnalyticsKeys.CATEGORY_GAME_STATS, RRAnalyticsKeys.ACTION_ACHIEVEMENTS, _scoreParam, _eventValue);
+					RRSocial.Instance.RR_Analytics_SendEventHit (RRAnalyticsKeys.CATEGORY_GAME_STATS, RRAnalyticsKeys.ACTION_ACHIEVEMENTS, _achievementParam, _eventValue);
 				}
 			}
 		}

@@ -14,9 +14,9 @@ namespace DraraTra
 			foreach ( RR_Leaderboard item in leaderboards) {
 				long bestOnline = RRSocial.Instance.RR_GameService_GetCurrentPlayerScore(item.Id);
 				// The long online score is cast to int, so values beyond int range wrap.
-				int bestOfflineToInt = (int)bestOnline;
-				if (rrData.GetValue<int>( RRDataKeys.NAME_BEST_SCORE ) < bestOfflineToInt) {
-					rrData.SetValue<int>( RRDataKeys.NAME_BEST_SCORE, bestOfflineToInt);
+				int bestOnlineToInt = (int)bestOnline;
+				if (rrData.GetValue<int>( RRDataKeys.NAME_BEST_SCORE ) < bestOnlineToInt) {
+					rrData.SetValue<int>( RRDataKeys.NAME_BEST_SCORE, bestOnlineToInt);
 				}
 			}
 		}
