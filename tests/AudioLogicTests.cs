@@ -46,7 +46,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A1PlayAtEmitterOrPointWithFadeInLoopAndDelay() {
+    public void PlayAtEmitterOrPointWithFadeInLoopAndDelay() {
         ClipAudio step = Clip("step", 1f);
         Logic(step, Clip("song", 2f));
         GameObject emitter = new GameObject("emitter");
@@ -86,7 +86,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A2PlayCappedCountsEachPlayOnce() {
+    public void PlayCappedCountsEachPlayOnce() {
         Logic(Clip("shot", 1f));
         Assert.NotEqual(0, AudioLogic.PlayCapped(2, "shot", 0f, false));
         Assert.NotEqual(0, AudioLogic.PlayCapped(2, "shot", Vector3.zero, 0f, false));
@@ -97,7 +97,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A3StopPauseAndUnPauseByIdNameChannelAndAll() {
+    public void StopPauseAndUnPauseByIdNameChannelAndAll() {
         Logic(Clip("fx", 5f), Clip("music", 5f, Channel.Music), Clip("voice", 5f, Channel.Voice));
         int fx = AudioLogic.Play("fx", 0f, false);
         int music = AudioLogic.Play("music", 0f, false);
@@ -159,7 +159,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A4VolumesFadesAndAudioSet() {
+    public void VolumesFadesAndAudioSet() {
         AudioLogic logic = Logic(Clip("fx", 5f), Clip("music", 5f, Channel.Music), Clip("voice", 5f, Channel.Voice));
         int fx = AudioLogic.Play("fx", 0f, false);
         int music = AudioLogic.Play("music", 0f, false);
@@ -200,7 +200,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A5PlaylistsInEachOption() {
+    public void PlaylistsInEachOption() {
         Logic(Clip("song1", 1f), Clip("song2", 1f), Clip("song3", 1f), Clip("fx", 1f));
         AudioPlaylist songs = AudioLogic.CreatePlaylist("songs", "song");
         Assert.Equal(3, songs.playlist.Count);
@@ -263,7 +263,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A6CrossFadeOverlapsTheTwoSounds() {
+    public void CrossFadeOverlapsTheTwoSounds() {
         Logic(Clip("day", 5f), Clip("night", 5f));
         int day = AudioLogic.Play("day", 0f, false);
         int night = AudioLogic.CrossFade(day, "night", 1f, false);
@@ -280,7 +280,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A7LoadALibraryFromResources() {
+    public void LoadALibraryFromResources() {
         Logic(Clip("old", 1f));
         ClipsLibrary library = ScriptableObject.CreateInstance<ClipsLibrary>();
         library.clipsList.Add(Clip("new", 1f));
@@ -293,7 +293,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A8InspectorShowsWhatPlays() {
+    public void InspectorShowsWhatPlays() {
         ClipAudio fast = Clip("fast", 2f);
         fast.audioSet.pitch = 12;
         AudioLogic logic = Logic(Clip("song1", 2f), Clip("song2", 2f), Clip("fx", 1f), fast);
@@ -309,7 +309,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A9EventTriggerPlaysOnItsEvents() {
+    public void EventTriggerPlaysOnItsEvents() {
         Logic(Clip("start", 1f), Clip("enable", 1f), Clip("hit", 1f), Clip("enter", 1f), Clip("exit", 1f), Clip("leave", 1f));
         GameObject go = new GameObject("trigger");
         go.SetActive(false);
@@ -396,7 +396,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A10LibraryNamesIntegrityPlaylistsPitchAndWrapper() {
+    public void LibraryNamesIntegrityPlaylistsPitchAndWrapper() {
         ClipsLibrary library = ScriptableObject.CreateInstance<ClipsLibrary>();
         library.clipsList.Add(Clip("a", 1f));
         library.clipsList.Add(Clip("b", 1f));
@@ -439,7 +439,7 @@ public class AudioLogicTests : EngineTest {
     }
 
     [Fact]
-    public void A11ProfileListsTheMemoryFigures() {
+    public void ProfileListsTheMemoryFigures() {
         string[] lines = Utility.Profile().Split('\n');
         Assert.Equal(new[] { "MonoHeapSize", "MonoUsedSize", "TotalAllocatedMemory", "TotalReservedMemory", "TotalUnusedReservedMemory" },
             System.Array.ConvertAll(lines, l => l.Split(':')[0]));

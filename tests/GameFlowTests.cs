@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The game-flow jobs, through the example's scenes as its program runs them.</summary>
+/// <summary>The game flows, through the example's scenes as its program runs them.</summary>
 public class GameFlowTests : EngineTest {
     private static int Score() {
         return Data.GetValue<int>(RRDataKeys.NAME_ACTUAL_SCORE);
@@ -19,7 +19,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G1SplashFadesTheLogoInLoadsMainSceneAndShowsTheMenuAfterTheLogoFadesOut() {
+    public void SplashFadesTheLogoInLoadsMainSceneAndShowsTheMenuAfterTheLogoFadesOut() {
         StartExample(User);
         Assert.Equal("Splash", SceneManager.GetActiveScene().name);
         EngineLoop.Run(1f);
@@ -36,7 +36,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G1WithoutALogoTheLoaderStillShowsTheMenu() {
+    public void WithoutALogoTheLoaderStillShowsTheMenu() {
         StartExample(User);
         Object.FindObjectOfType<RRSceneLoader>().tweenAlpha = null;
         EngineLoop.Run(1f);
@@ -45,7 +45,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G2StartUpHandsTheStoredDataOnAndAppliesTheSettings() {
+    public void StartUpHandsTheStoredDataOnAndAppliesTheSettings() {
         StartToMenu(User + "bestScore\t7\nmusicEnabled\tFalse\nsoundEnabled\tTrue\n");
         Assert.Equal(GameState.Menu, UI.uiGameState);
         Assert.Equal("7", Shown("BestScore"));
@@ -60,7 +60,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G3PlayPauseResumeAndMainMenu() {
+    public void PlayPauseResumeAndMainMenu() {
         StartToMenu();
         Play(1f);
         Assert.Equal(GameState.Play, UI.uiGameState);
@@ -93,7 +93,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G4FirstDeathOffersAVideoThenACountdownThenPlayAgain() {
+    public void FirstDeathOffersAVideoThenACountdownThenPlayAgain() {
         StartToMenu();
         Play(1f);
         Program.Die();
@@ -122,7 +122,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G5EndOfGameShowsSavesAndSubmitsTheScores() {
+    public void EndOfGameShowsSavesAndSubmitsTheScores() {
         string saveFile = StartToMenu(User + "bestScore\t5\ntotalCumulativeScore\t100\n");
         Play(2f);
         string score = Shown("Score");
@@ -146,7 +146,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G6MusicSoundAndBothToggles() {
+    public void MusicSoundAndBothToggles() {
         string saveFile = StartToMenu();
         Program.Click("Music");
         Assert.Contains("musicEnabled\tFalse\n", File.ReadAllText(saveFile));
@@ -166,7 +166,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G7AButtonClickPlaysTheUISound() {
+    public void AButtonClickPlaysTheUISound() {
         StartToMenu();
         Assert.Equal(0, AudioLogic.IsPlaying("click"));
         Program.Click("Music");
@@ -177,7 +177,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G8SocialLoginStatusButtonsAndUserChange() {
+    public void SocialLoginStatusButtonsAndUserChange() {
         string saveFile = StartToMenu(User + "bestScore\t9\n");
         Assert.Equal(RR_ConnectionState.CONNECTED, Services.RR_GameService_GetConnectionState());
         Assert.Equal(1f, Live("Leaderboards").GetComponent<Image>().color.a);
@@ -201,7 +201,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G9PurchaseLeftUnpaidRestoreAndDeletePurchases() {
+    public void PurchaseLeftUnpaidRestoreAndDeletePurchases() {
         string saveFile = StartToMenu();
         Program.Click("RemoveAds");
         EngineLoop.Run(0.5f);
@@ -222,7 +222,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G10InterstitialAfterThePlaysAndSecondsAndAdsInitOnReconnect() {
+    public void InterstitialAfterThePlaysAndSecondsAndAdsInitOnReconnect() {
         StartToMenu();
         Assert.DoesNotContain("interstitial", Output(() => { Play(8f); EndGame(); Play(8f); EndGame(); }));
         // The third play, more than 20 s of game time in: an interstitial shows and closes.
@@ -244,7 +244,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G11AnalyticsScreenAndButtonHits() {
+    public void AnalyticsScreenAndButtonHits() {
         StartToMenu();
         Services.analyticsHits.Clear();
         Play(0.5f);
@@ -263,7 +263,7 @@ public class GameFlowTests : EngineTest {
     }
 
     [Fact]
-    public void G12ShareTheScoreAndRate() {
+    public void ShareTheScoreAndRate() {
         StartToMenu();
         Play(2f);
         string score = Shown("Score");

@@ -28,7 +28,7 @@ public class UITests : EngineTest {
     }
 
     [Fact]
-    public void U1TweenAlphaAndPosition1ForwardAndBackward() {
+    public void TweenAlphaAndPosition1ForwardAndBackward() {
         GameObject go = Ui("logo");
         Image image = Graphic(go, 0f);
         image.raycastTarget = false;
@@ -81,7 +81,7 @@ public class UITests : EngineTest {
     }
 
     [Fact]
-    public void U2ShowUIButtonsSlidesTheButtonsOutStackedAndBack() {
+    public void ShowUIButtonsSlidesTheButtonsOutStackedAndBack() {
         Application.platform = RuntimePlatform.Android;
         GameObject settings = Ui("Settings");
         ((RectTransform)settings.transform).anchoredPosition = new Vector2(200f, 100f);
@@ -117,7 +117,7 @@ public class UITests : EngineTest {
     }
 
     [Fact]
-    public void U3SettingsButtonDrivesEveryTweenOfItsObjects() {
+    public void SettingsButtonDrivesEveryTweenOfItsObjects() {
         Application.platform = RuntimePlatform.Android;
         GameObject first = Ui("first");
         Graphic(first, 0f);
@@ -145,7 +145,7 @@ public class UITests : EngineTest {
     }
 
     [Fact]
-    public void U4TweenScaleNotifiesAndHandleContinueCountsDown() {
+    public void TweenScaleNotifiesAndHandleContinueCountsDown() {
         GameObject textObject = Ui("count");
         Text text = textObject.AddComponent<Text>();
         RRTweenScale scale = textObject.AddComponent<RRTweenScale>();
@@ -175,7 +175,7 @@ public class UITests : EngineTest {
     }
 
     [Fact]
-    public void U5CountdownNotifiesAndHidesItself() {
+    public void CountdownNotifiesAndHidesItself() {
         Receiver receiver = new GameObject("receiver").AddComponent<Receiver>();
         GameObject countdownObject = Ui("countdown");
         countdownObject.SetActive(false);
@@ -199,7 +199,7 @@ public class UITests : EngineTest {
     }
 
     [Fact]
-    public void U6TweenSlideInAndOutInEachWay() {
+    public void TweenSlideInAndOutInEachWay() {
         GameObject panel = Ui("panel");
         GameObject content = Ui("content", panel);
         panel.SetActive(false);
@@ -242,7 +242,7 @@ public class UITests : EngineTest {
     }
 
     [Fact]
-    public void U7FadeInUISlidesDownOnEnableAndUp() {
+    public void FadeInUISlidesDownOnEnableAndUp() {
         GameObject controller = new GameObject("UIController");
         controller.SetActive(false);
         UIController ui = controller.AddComponent<UIController>();
@@ -284,7 +284,7 @@ public class UITests : EngineTest {
     }
 
     [Fact]
-    public void U8FaderLogoFadesInAndOutWithADelay() {
+    public void FaderLogoFadesInAndOutWithADelay() {
         GameObject logo = Ui("logo");
         Image image = Graphic(logo, 0f);
         FaderLogo fader = logo.AddComponent<FaderLogo>();
@@ -312,7 +312,7 @@ public class UITests : EngineTest {
     }
 
     [Fact]
-    public void U9UnityUIHandlerPanelsScoresButtonsAndImages() {
+    public void UnityUIHandlerPanelsScoresButtonsAndImages() {
         StartToMenu();
         RRUnityUIHandler handler = (RRUnityUIHandler)UI.rrUIHandler;
         Data.SetValue(RRDataKeys.NAME_ACTUAL_SCORE, 12);
