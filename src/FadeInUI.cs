@@ -110,8 +110,7 @@ public class FadeInUI : MonoBehaviour {
         {
             foreach (Text t in texts)
             {
-                Animator anim = null;
-                anim = t.gameObject.GetComponent<Animator>();
+                Animator anim = t.gameObject.GetComponent<Animator>();
                 if(anim == null)
                 {
                     anim = t.gameObject.AddComponent<Animator>();
@@ -122,8 +121,7 @@ public class FadeInUI : MonoBehaviour {
 
             foreach (Image img in images)
             {
-                Animator anim = null;
-                anim = img.gameObject.GetComponent<Animator>();
+                Animator anim = img.gameObject.GetComponent<Animator>();
                 if (anim == null)
                 {
                     anim = img.gameObject.AddComponent<Animator>();
@@ -140,8 +138,7 @@ public class FadeInUI : MonoBehaviour {
     {
         foreach (Text t in texts)
         {
-            Animator anim = null;
-            anim = t.gameObject.GetComponent<Animator>();
+            Animator anim = t.gameObject.GetComponent<Animator>();
             if (anim != null)
             {
                 anim.SetTrigger("FadeIn");
@@ -150,8 +147,7 @@ public class FadeInUI : MonoBehaviour {
 
         foreach (Image img in images)
         {
-            Animator anim = null;
-            anim = img.gameObject.GetComponent<Animator>();
+            Animator anim = img.gameObject.GetComponent<Animator>();
             if (anim != null)
             {
                 anim.SetTrigger("FadeIn");
@@ -242,14 +238,11 @@ public class FadeInUI : MonoBehaviour {
         {
             if(count < 100)
             {
-                count += 1;
-                count += 1;
-                count += 1;
+                count += 3;
             } 
             if(count < 200)
             {
-                count += 1;
-                count += 1;
+                count += 2;
             }
 
             alpha = count / 255.0f;

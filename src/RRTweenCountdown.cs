@@ -56,7 +56,6 @@ public class RRTweenCountdown : MonoBehaviour {
 
     void PulseNumber()
     {
-        float value = (Time.unscaledDeltaTime / timeForNumber) * (maxSizeTarget - maxSizeStart);
         countdownText.resizeTextMaxSize = (int)(Mathf.Lerp(countdownText.resizeTextMaxSize, maxSizeTarget, 1));
     }
 

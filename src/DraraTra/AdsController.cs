@@ -121,7 +121,7 @@ namespace DraraTra{
 			// Unity Ads for rewarded video is initialized apart from the interstitial and banner
 			// setup, even when no ads were needed above.
 			if(!Advertisement.isInitialized){
-				Advertisement.Initialize((Advertisement.gameId));
+				Advertisement.Initialize(Advertisement.gameId);
 			}
 		}
 		public void CannotInitAds(){
